@@ -1,0 +1,9 @@
+namespace GooglePlayGames.BasicApi {
+	//
+	// Enums
+	//
+	public enum DataSource {
+		ReadCacheOrNetwork = 0,
+		ReadNetworkOnly = 1,
+	}
+}

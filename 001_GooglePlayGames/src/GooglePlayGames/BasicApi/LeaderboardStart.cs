@@ -1,0 +1,9 @@
+namespace GooglePlayGames.BasicApi {
+	//
+	// Enums
+	//
+	public enum LeaderboardStart {
+		TopScores = 1,
+		PlayerCentered = 2,
+	}
+}

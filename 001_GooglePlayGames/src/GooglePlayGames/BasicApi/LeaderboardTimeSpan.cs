@@ -1,0 +1,10 @@
+namespace GooglePlayGames.BasicApi {
+	//
+	// Enums
+	//
+	public enum LeaderboardTimeSpan {
+		Daily = 1,
+		Weekly = 2,
+		AllTime = 3,
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GooglePlayGames.BasicApi.Multiplayer {
+	//
+	// Delegates
+	//
+	public delegate void MatchDelegate (GooglePlayGames.BasicApi.Multiplayer.TurnBasedMatch match, bool shouldAutoLaunch);
+}

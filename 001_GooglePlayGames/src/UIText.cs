@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIText : MonoBehaviour {
+	public Gradient colorGradient;
+	public float speed;
+	private bool inverse;
+	private float t;
+	private Text text;
+	private Color c;
+	public bool destroyWhenTime = true;
+	
+	void Awake(){
+		text = GetComponent<Text> ();
+		c = text.color;
+	}
+	
+	void Update () {
+		if (!inverse) {
+			// This uses the fixed step inside Update, so the fade speed depends on the frame rate,
+			// not on elapsed time.
+			t += Time.fixedDeltaTime * speed;
+		} else {
+			t -= Time.fixedDeltaTime * speed;
+		}
+		t = Mathf.Clamp (t, -1f, 1f);
+		text.color = colorGradient.Evaluate (t);
+		if(destroyWhenTime && t >= 1f){
+			// Only this component is removed at t >= 1; the Text keeps its final color.
+			Destroy (this);
+		}
+	}
+	
+	public void InverseFade(){
+		inverse = !inverse;
+	}
+}
