@@ -47,8 +47,8 @@ public class FireBuyManager : MonoBehaviour {
 		// Setting the gun type to 1 makes the fire weapon the active choice right after buying.
 		PlayerPrefs.SetInt (hangar.tanks [hangarIndex].tankPrefs + hangar.gunTypePrefs, 1);
 		hangar.UpdateCoinsCount ();
-		// With the fire buy flag now 1, this toggles the gun type from 1 to 0 and caches it.
-		hangar.SetGunPrefs ();
+		// With the fire buy flag now 1, this caches the saved gun type 1 in the hangar.
+		hangar.SetPrefs ();
 		if (Social.localUser.authenticated) {
 			// The log messages describe a login, but the callback only reports whether the
 			// achievement progress was accepted.

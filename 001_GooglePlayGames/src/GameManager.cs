@@ -68,6 +68,7 @@ public class GameManager : MonoBehaviour {
             newPos = player.transform.position;
             startPos = player.transform.position;
             awaked = true;
+            AutoAimPrefs();
             if (player.gunType == TankController.GunType.MachineGun) {
                 buttonsMachineGun.SetActive(true);
                 buttonsFire.SetActive(false);
@@ -145,7 +146,7 @@ public class GameManager : MonoBehaviour {
 
     void Movement() {
         if (player) {
-            // Covers a tank found after Awake; a tank found in Awake skips AutoAimPrefs here.
+            // Covers a tank found after Awake; a tank found in Awake got AutoAimPrefs there.
             if (!awaked) {
                 AutoAimPrefs();
                 prevX = player.transform.position.x;

@@ -197,11 +197,9 @@ public class PauseController : MonoBehaviour {
     public void GetImagesInChildren()
     {
         images = GetComponentsInChildren<Image>();
-        // The arrays are one shorter than images and the last found image gets no entry; Evaluate
-        // then indexes past their end unless they are resized by hand.
-        imagesAlpha = new float[images.Length - 1];
-        imagesRaycast = new bool[images.Length - 1];
-        for (int i = 0; i < images.Length - 1; i++)
+        imagesAlpha = new float[images.Length];
+        imagesRaycast = new bool[images.Length];
+        for (int i = 0; i < images.Length; i++)
         {
             imagesAlpha[i] = images[i].color.a;
             imagesRaycast[i] = images[i].raycastTarget;

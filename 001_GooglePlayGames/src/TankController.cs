@@ -237,8 +237,7 @@ public class TankController : MonoBehaviour {
 
         for (int i = 0; i < gunPivot.Length; i++)
         {
-            // This passes the quaternion's y and z parts, not Euler angles, into Quaternion.Euler.
-            gunPivot[i].localRotation = Quaternion.Lerp(gunPivot[i].localRotation, Quaternion.Euler(gunXSmooth, gunPivot[i].localRotation.y, gunPivot[i].localRotation.z), Time.fixedDeltaTime * manager.rotationSmooth);
+            gunPivot[i].localRotation = Quaternion.Lerp(gunPivot[i].localRotation, Quaternion.Euler(gunXSmooth, gunPivot[i].localEulerAngles.y, gunPivot[i].localEulerAngles.z), Time.fixedDeltaTime * manager.rotationSmooth);
         }
     }
 
