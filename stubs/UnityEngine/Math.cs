@@ -133,11 +133,12 @@ namespace UnityEngine
         {
             get
             {
-                float m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y), m12 = 2 * (y * z - w * x);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                float m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-                double ex = Math.Asin(Mathf.Clamp(-m12, -1, 1)), ey, ez;
-                if (Math.Abs(m12) < 0.99999f)
+                double qx = x, qy = y, qz = z, qw = w;
+                double m02 = 2 * (qx * qz + qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy), m12 = 2 * (qy * qz - qw * qx);
+                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz);
+                double m00 = 1 - 2 * (qy * qy + qz * qz), m20 = 2 * (qx * qz - qw * qy);
+                double cx = Math.Sqrt(m02 * m02 + m22 * m22), ex = Math.Atan2(-m12, cx), ey, ez;
+                if (cx > 1e-6)
                 {
                     ey = Math.Atan2(m02, m22);
                     ez = Math.Atan2(m10, m11);
@@ -153,8 +154,8 @@ namespace UnityEngine
 
         static float Degrees(double radians)
         {
-            float d = (float)(radians * Mathf.Rad2Deg) % 360;
-            return d < 0 ? d + 360 : d;
+            double d = Math.Round(radians * 180 / Math.PI, 4) % 360;
+            return (float)(d < 0 ? d + 360 : d + 0.0);
         }
 
         public static Quaternion Inverse(Quaternion q)
