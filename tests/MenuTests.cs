@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -28,5 +29,41 @@ public class MenuTests : SceneTest
         EngineHost.Frame(31);
         Assert.Equal(0, group.alpha, 3);
         Assert.False(menu.disableParent.activeSelf);
+    }
+
+    [Fact]
+    public void J13_Menus_BackKeyTogglesExitMenuExitUrlAndScreenshots()
+    {
+        ExitMenu e = Make<ExitMenu>();
+        e.exitMenu = Make<MenuController>("Exit");
+        GameObject shown = e.exitMenu.disableParent = new GameObject("B");
+        OpenURL u = Make<OpenURL>();
+        u.url = "https://x.io";
+        CaptureScreenshot c = Make<CaptureScreenshot>();
+        c.fileName = "Shot ";
+        EngineHost.Frame();
+        Input.keysDown.Add(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.False(shown.activeSelf);
+        EngineHost.Frame(30);
+        Input.keysDown.Add(KeyCode.Escape);
+        EngineHost.Frame();
+        Assert.True(shown.activeSelf);
+        EngineHost.Frame(60);
+        Input.keysDown.Add(KeyCode.Escape);
+        EngineHost.Frame(61);
+        Assert.False(shown.activeSelf);
+        e.Exit();
+        Assert.True(EngineHost.quit);
+        u.URL();
+        Assert.Equal(u.url, Application.openedURL);
+        string old = Application.persistentDataPath, dir = Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        PlayerPrefs.SetInt("Screenshot", 4);
+        c.Capture();
+        c.Capture();
+        Application.persistentDataPath = old;
+        Assert.True(File.Exists(Path.Combine(dir, "Shot (4)")) && File.Exists(Path.Combine(dir, "Shot (5)")));
+        Assert.Equal(6, PlayerPrefs.GetInt("Screenshot"));
+        Directory.Delete(dir, true);
     }
 }
