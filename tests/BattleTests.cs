@@ -186,7 +186,7 @@ public class BattleTests : SceneTest
         SetAxis("Vertical", 1);
         Frame(300);
         Assert.Equal(1000 * Mathf.Deg2Rad * .5f, t.GetVelocity().x, 2);
-                float x = t.transform.position.x;
+        float x = t.transform.position.x;
         Assert.InRange(x, 40, 45);
         Assert.InRange(t.caterpillar.materials[0].GetTextureOffset("_MainTex").x, x / 2 - .2f, x / 2);
         Assert.InRange(engine.pitch, .98f, 1);
