@@ -288,18 +288,20 @@ static class Program
         pause.speed = 2;
     }
 
-    // An enemy tank ahead, its turret facing the player.
+    // An enemy tank ahead, its turret facing the player; its wheel joint and wheel body are removed when it wakes.
     static void EnemyTank(GameObject shell, int enemyLayer)
     {
         GameObject foe = new GameObject("EnemyTank", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(AudioSource));
         foe.layer = enemyLayer;
         foe.transform.position = new Vector3(30, 0, 0);
         foe.GetComponent<CircleCollider2D>().radius = 1.5f;
+        Rigidbody2D wheel = Make<Rigidbody2D>("Wheel", foe.transform, 0, -1);
+        WheelJoint2D joint = foe.AddComponent<WheelJoint2D>();
+        joint.connectedBody = wheel;
         enemy = foe.AddComponent<EnemyController>();
-        enemy.destroyPhysics = false;
         enemy.colliders = new Collider2D[] { foe.GetComponent<CircleCollider2D>() };
-        enemy.rigidbodies = new[] { foe.GetComponent<Rigidbody2D>() };
-        enemy.joints = new WheelJoint2D[0];
+        enemy.rigidbodies = new[] { wheel };
+        enemy.joints = new[] { joint };
         enemy.health = 50;
         enemy.lookAtScripts = new LookAtTarget[0];
         Transform foeTurret = Make<Transform>("Turret", foe.transform, 0, 1);

@@ -97,7 +97,7 @@ public class BattleTests : SceneTest
         return t;
     }
 
-    // An enemy tank at (x, y), its barrel facing the player: collider on layer 20, 36 hp, first shot 3 s after it wakes.
+    // An enemy tank at (x, y), its barrel facing the player: collider on layer 20, 36 hp, a wheel joint, first shot 3 s after it wakes.
     static EnemyController Enemy(TankController t, float x, float y = 0)
     {
         GameObject g = new GameObject("Enemy", typeof(Rigidbody2D), typeof(AudioSource), typeof(CircleCollider2D)) { layer = 20 };
@@ -106,10 +106,9 @@ public class BattleTests : SceneTest
         EnemyController e = g.AddComponent<EnemyController>();
         e.health = 36;
         e.shotTime = new Vector2(3, 3);
-        e.physicsTime = 8;
         e.colliders = new Collider2D[0];
-        e.rigidbodies = new Rigidbody2D[0];
-        e.joints = new WheelJoint2D[0];
+        e.joints = new[] { g.AddComponent<WheelJoint2D>() };
+        e.rigidbodies = new[] { e.joints[0].connectedBody = At("Wheel", e, x, y - 2).gameObject.AddComponent<Rigidbody2D>() };
         e.lookAtScripts = new LookAtTarget[0];
         e.tankGun = At("Turret", e, x, y + 1).gameObject;
         e.gun = Make<Transform>("Barrel", e.tankGun.transform);
@@ -326,7 +325,12 @@ public class BattleTests : SceneTest
         TankController t = Scene();
         EnemyController e = Enemy(t, 10);
         Vector3 gun = e.tankGun.transform.position;
-        Frame(240);
+        Frame(182);
+        Assert.True(e.joints[0] == null && e.rigidbodies[0] == null);
+        BulletPhysics shell = GameObject.FindGameObjectsWithTag("Shell")[0].GetComponent<BulletPhysics>();
+        Assert.Equal(e.damage, shell.damage);
+        Assert.True(shell.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Frame(58);
         Assert.Equal(160, t.hp);
         Press("Fire1");
         Frame(40);
@@ -343,9 +347,6 @@ public class BattleTests : SceneTest
         Frame(20);
         Assert.Equal(Vector3.zero, cam.position);
         Assert.True(e.tankGun.transform.position.x > gun.x + 1 && e.tankGun.transform.position.y > gun.y + 1);
-        Assert.NotNull(e.GetComponent<Rigidbody2D>());
-        Frame(180);
-        Assert.True(e.GetComponent<Rigidbody2D>() == null);
         Assert.Equal(160, t.hp);
     }
 

@@ -3,6 +3,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -54,11 +56,6 @@ namespace UnityEngine
             return name;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)EngineHost.Clone(original, null, Quaternion.identity, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)EngineHost.Clone(original, position, rotation, null);
@@ -71,17 +68,29 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f)
         {
-            EngineHost.Destroy(obj, t);
+            if (!Required(obj))
+                EngineHost.Destroy(obj, t);
         }
 
         public static void DestroyObject(Object obj, float t = 0f)
         {
-            EngineHost.Destroy(obj, t);
+            Destroy(obj, t);
         }
 
         public static void DestroyImmediate(Object obj)
         {
-            EngineHost.DestroyNow(obj);
+            if (!Required(obj))
+                EngineHost.DestroyNow(obj);
+        }
+
+        // A component that another one on its object requires is kept, with an error, as in the engine.
+        static bool Required(Object obj)
+        {
+            Component c = obj as Component;
+            Component user = c ? c.gameObject.RequiredBy(c) : null;
+            if (user)
+                Debug.LogError("Can't remove " + c.GetType().Name + " because " + user.GetType().Name + " depends on it");
+            return user;
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -153,6 +162,11 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type);
             Attach(c);
             return c;
+        }
+
+        internal Component RequiredBy(Component c)
+        {
+            return components.Find(o => o != c && o.GetType().GetCustomAttributes<RequireComponent>(true).Any(r => r.requiredType.IsInstanceOfType(c)));
         }
 
         public Component GetComponent(Type type)

@@ -56,6 +56,7 @@ namespace UnityEngine
         public float motorSpeed;
     }
 
+    [RequireComponent(typeof(Rigidbody2D))]
     public class WheelJoint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
@@ -67,7 +68,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Transform transform;
-        public GameObject gameObject;
         public Vector2 relativeVelocity;
     }
 
@@ -203,7 +203,6 @@ namespace UnityEngine
                 return;
             Rigidbody2D body = self.attachedRigidbody, otherBody = other.attachedRigidbody;
             Collision2D collision = new Collision2D { collider = other, transform = otherBody ? otherBody.transform : other.transform };
-            collision.gameObject = collision.transform.gameObject;
             collision.relativeVelocity = (otherBody ? otherBody.velocity : Vector2.zero) - (body ? body.velocity : Vector2.zero);
             EngineHost.SendToObject(self.gameObject, "OnCollisionEnter2D", collision);
             if (body && body.gameObject != self.gameObject)
