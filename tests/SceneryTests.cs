@@ -238,6 +238,8 @@ public class SceneryTests : SceneTest
         Assert.InRange(f[1].transform.position.x, 5.99f, 7.01f);
         Assert.InRange(f[0].transform.position.x, 5, 7.01f);
         Assert.InRange(j.transform.localEulerAngles.z, 88, 90.01f);
+        F(15);
+        Assert.Equal(20, tg.position.x, 2);
     }
 
     [Fact]

@@ -58,7 +58,7 @@ public class LerpTest : MonoBehaviour {
             i = b;
         }
 
-        i = Mathf.Clamp(i, 0, points.Length);
+        i = Mathf.Clamp(i, 0, points.Length - 1);
 
         return i;
     }
