@@ -15,6 +15,8 @@ public class MenuTests : SceneTest
         sub.switchOnAwake = false;
         sub.maxTimeOnAwake = false;
         menu.subMenu.Add(new MenuController.SubMenu { controller = sub, switchTime = 0.25f });
+        RectTransform rect = Make<RectTransform>("Panel", menu);
+        menu.animations.Add(new MenuController.Animations { rect = rect, newPos = new Vector3(0, 100, 0) });
         EngineHost.Frame();
         Time.timeScale = 0;
 
@@ -22,6 +24,8 @@ public class MenuTests : SceneTest
         EngineHost.Frame(30);
         CanvasGroup group = menu.GetComponent<CanvasGroup>();
         Assert.InRange(group.alpha, 0.45f, 0.55f);
+        Assert.InRange(menu.transform.localScale.x, 0.45f, 0.55f);
+        Assert.InRange(rect.localPosition.y, 45, 55);
         Assert.False(group.blocksRaycasts);
         Assert.True(menu.disableParent.activeSelf);
         Assert.False(sub.GetComponent<CanvasGroup>().blocksRaycasts);

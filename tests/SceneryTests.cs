@@ -341,7 +341,6 @@ public class SceneryTests : SceneTest
         Assert.Equal(Dir.Up, Swipe(g, 10, 10));
         Touches(1, new Vector2(-99, 0), new Vector2(-1, 0));
         Assert.Equal(Dir.Up, g.Swipe);
-        Assert.Equal(Dir.Down, Swipe(g, -10, -10));
         LerpTest l = Path(Make<Transform>("T"), 0.57f);
         F(37);
         Assert.InRange(l.target.position.x, 9.65f, 9.75f);

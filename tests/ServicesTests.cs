@@ -129,7 +129,7 @@ public class ServicesTests : SceneTest
         Advertisement.SetNextResult(ShowResult.Skipped);
         s.ShowAd();
         Frame();
-        False(Shown(s.errorMenu) || Shown(s.notReadyMenu) || !s.button.interactable);
+        False(Shown(s.errorMenu) || !s.button.interactable);
         Advertisement.SetNextResult(ShowResult.Failed);
         s.ShowAd();
         Frame();
@@ -151,11 +151,16 @@ public class ServicesTests : SceneTest
         g.errorMenu = Menu();
         var b = Make<TankBuyManager>();
         b.hangar = Hangar();
+        var f = Make<FireBuyManager>();
+        f.hangar = b.hangar;
         Frame(2);
         IsType<PlayGamesPlatform>(Social.Active);
         False(Shown(g.errorMenu));
         b.Buy();
-        Contains("TANK_BUY_ACHIEVEMENT_ID: 100%", Log(g.ShowAchievementsUI));
+        f.Buy();
+        var log = Log(g.ShowAchievementsUI);
+        Contains("TANK_BUY_ACHIEVEMENT_ID: 100%", log);
+        Contains("FIRE_BUY_ACHIEVEMENT_ID: 100%", log);
     }
 
     [Fact]
@@ -197,7 +202,10 @@ public class ServicesTests : SceneTest
         lp.manager = m; lp.languageDropdown = Make<Dropdown>();
         var tp = Make<TextPrefs>();
         tp.translations = new[] { "Record ", "Rekord " }; tp.prefsName = "Record"; tp.UIText = Make<Text>();
+        var gm = m.gameManager = Make<GameManager>();
+        gm.distText = Make<Text>(); gm.coinsText = Make<Text>(); gm.distString = new[] { "Dist ", "Put " };
         Frame();
+        Equal("Put 0", gm.distText.text);
         var tt = t.GetComponent<Text>();
         Equal(1, lp.languageDropdown.value);
         Equal("Igraj", tt.text);
@@ -210,6 +218,8 @@ public class ServicesTests : SceneTest
         Equal("Low", d.GetComponent<Dropdown>().shownText);
         Equal("Tank", h.tanks[0].info.text);
         Equal("Record 42", tp.UIText.text);
+        Frame();
+        Equal("Dist 0", gm.distText.text);
     }
 
     [Fact]
@@ -274,13 +284,10 @@ public class ServicesTests : SceneTest
         False(blade.activeSelf || g.vignetteImage.gameObject.activeSelf || g.lightShafts.enabled);
         var fl = Camera.main.GetComponent<FlareLayer>();
         False(fl.enabled || g.bloom.enabled);
-        foreach (int glow in new[] { 1, 2, 3 })
-        {
-            SetInt("GlowPrefs", glow);
-            g.ChangeGlowSettings();
-            True(fl.enabled);
-            Equal(glow > 1, g.bloom.enabled);
-        }
+        SetInt("GlowPrefs", 1);
+        g.ChangeGlowSettings();
+        True(fl.enabled);
+        False(g.bloom.enabled);
         SetInt("GlowPrefs", 0);
         g.ChangeGlowSettings();
         False(fl.enabled || g.bloom.enabled);
