@@ -119,10 +119,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        // The state last played or cross-faded on each layer, and the parameters and layer weights set.
+        // The state last played or cross-faded on each layer, and the parameters set; layer weights are not kept.
         public readonly Dictionary<int, string> states = new Dictionary<int, string>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 
         public void Play(string stateName, int layer = -1) { states[Math.Max(layer, 0)] = stateName; }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName, layer); }
@@ -130,7 +129,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0; }
-        public void SetLayerWeight(int layer, float weight) { weights[layer] = weight; }
+        public void SetLayerWeight(int layer, float weight) { }
     }
 
     public class Animation : Behaviour
