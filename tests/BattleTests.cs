@@ -348,6 +348,13 @@ public class BattleTests : SceneTest
         Assert.Equal(Vector3.zero, cam.position);
         Assert.True(e.tankGun.transform.position.x > gun.x + 1 && e.tankGun.transform.position.y > gun.y + 1);
         Assert.Equal(160, t.hp);
+        // With no joint of its own, DisablePhysics removes the enemy's body too; it still fires.
+        EnemyController bare = Enemy(t, 10);
+        UnityEngine.Object.DestroyImmediate(bare.joints[0]);
+        bare.joints = new WheelJoint2D[0];
+        Frame(222);
+        Assert.True(bare.GetComponent<Rigidbody2D>() == null);
+        Assert.Equal(140, t.hp);
     }
 
     [Fact]

@@ -129,6 +129,7 @@ public class ServicesTests : SceneTest
         Advertisement.SetNextResult(ShowResult.Skipped);
         s.ShowAd();
         Frame();
+        True(Shown(s.notReadyMenu));
         False(Shown(s.errorMenu) || !s.button.interactable);
         Advertisement.SetNextResult(ShowResult.Failed);
         s.ShowAd();

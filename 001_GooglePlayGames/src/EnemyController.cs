@@ -83,11 +83,13 @@ public class EnemyController : MonoBehaviour {
 		// Starting at 1 keeps the gun at rest until the first shot.
 		shotAnimTime = 1;
 		if (caterpillar) {
+			Material[] _materials = caterpillar.materials;
 			for (int i = 0; i < caterpillarMat.Length; i++)
 			{
-				caterpillar.materials [i] = new Material (caterpillarMat [i]);
-				caterpillar.materials [i].SetTextureOffset ("_MainTex", new Vector2 (0, 0));
+				_materials [i] = new Material (caterpillarMat [i]);
+				_materials [i].SetTextureOffset ("_MainTex", new Vector2 (0, 0));
 			}
+			caterpillar.materials = _materials;
 		}
 		startPos = gun.localPosition;
 	}
@@ -115,7 +117,10 @@ public class EnemyController : MonoBehaviour {
 
 		for (int i = 0; i < colliders.Length; i++)
 		{
-			Physics2D.IgnoreCollision (colliders [i], colliders [i]);
+			for (int i2 = 0; i2 < colliders.Length; i2++)
+			{
+				Physics2D.IgnoreCollision (colliders [i], colliders [i2]);
+			}
 		}
 
 		if (!destroyed) {
@@ -127,8 +132,11 @@ public class EnemyController : MonoBehaviour {
 
 				GameObject _bullet = Instantiate (bullet, shotTransform.position, shotTransform.rotation) as GameObject;
 				// Rigidbody2D.AddForce takes a Vector2, so only x and y of the transformed recoil
-				// force are applied.
-				GetComponent<Rigidbody2D> ().AddForce (transform.TransformVector (shotForce));
+				// force are applied; once DisablePhysics has removed the body there is no recoil.
+				Rigidbody2D _body = GetComponent<Rigidbody2D> ();
+				if (_body) {
+					_body.AddForce (transform.TransformVector (shotForce));
+				}
 				_bullet.GetComponent<Rigidbody2D> ().AddForce (_bullet.transform.TransformVector (bulletForce));
 				_bullet.GetComponent<BulletPhysics> ().damage = damage;
 			}

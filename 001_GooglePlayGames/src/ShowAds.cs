@@ -18,9 +18,9 @@ public class ShowAds : MonoBehaviour
 
     public void ShowAd()
     {
-        if (Advertisement.IsReady())
+        if (Advertisement.isInitialized)
         {
-            if (Advertisement.isInitialized)
+            if (Advertisement.IsReady())
             {
                 Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = HandleAdResult });
             }
