@@ -267,7 +267,7 @@ public class SceneryTests : SceneTest
         au.startClips = new[] { new AudioClip { length = 0.3f }, new AudioClip { length = 0.4f } };
         Time.timeScale = 0;
         F(30);
-        Assert.Equal("0.50 0.00 0.60", $"{img.color.a:0.00} {raw.color.a:0.00} {txt.color.a:0.00}");
+        Assert.Equal("0.50 0.00 0.00", $"{img.color.a:0.00} {raw.color.a:0.00} {txt.color.a:0.00}");
         Assert.True(au && src.isPlaying && src.pitch >= 0.9f && src.pitch <= 1);
         Assert.Contains(src.clip, au.startClips);
         Time.timeScale = 1;

@@ -27,9 +27,8 @@ public class AudioController : MonoBehaviour {
 
             if (destroyOnEnd)
             {
-                // Lifetime is the clip's unpitched length, so a lower pitch can be cut off before
-                // the clip ends.
-                Object.DestroyObject(this.gameObject, source.clip.length);
+                // A lower pitch plays the clip slower, so the lifetime is its length over the pitch.
+                Object.DestroyObject(this.gameObject, source.clip.length / source.pitch);
             }
         }
 	}

@@ -103,8 +103,8 @@ public class CameraMove : MonoBehaviour
 
                 // Vertical finger movement drives pitch and horizontal movement drives yaw, the
                 // same as the mouse axes.
-                rotation.x -= (touchZeroPrevPos.y - touchZero.position.y) * rotateSpeed.y / 500000;
-                rotation.y -= (touchZeroPrevPos.x - touchZero.position.x) * rotateSpeed.x / 500000;
+                rotation.x -= (touchZeroPrevPos.y - touchZero.position.y) * rotateSpeed.x / 500000;
+                rotation.y -= (touchZeroPrevPos.x - touchZero.position.x) * rotateSpeed.y / 500000;
             }
         }
         
@@ -113,9 +113,6 @@ public class CameraMove : MonoBehaviour
     private void Zoom()
     {
         zoom += Input.GetAxis("Mouse ScrollWheel") * zoomSpeed;
-        // Keeping zoom within 0 and the span of distLimits keeps an unblocked camera inside
-        // distLimits.
-        zoom = Mathf.Clamp(zoom, 0f, distLimits.y - distLimits.x);
 
         if(Input.touchCount == 2)
         {
@@ -132,5 +129,8 @@ public class CameraMove : MonoBehaviour
             zoom -= (prevMagnitude - currentMagnitude) / 500 * zoomSpeed;
 
         }
+        // Keeping zoom within 0 and the span of distLimits keeps an unblocked camera inside
+        // distLimits.
+        zoom = Mathf.Clamp(zoom, 0f, distLimits.y - distLimits.x);
     }
 }

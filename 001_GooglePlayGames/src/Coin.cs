@@ -53,7 +53,7 @@ public class Coin : MonoBehaviour
             PlayerPrefs.SetInt(coinsPrefs, PlayerPrefs.GetInt(coinsPrefs) + Random.Range(minAddCoins, maxAddCoins));
             Instantiate(pickupSound, transform.position, transform.rotation);
             Object.DestroyObject(this.gameObject);
-            Object.DestroyObject(fadeParticle, 5);
+            Object.DestroyObject(fadeParticle.gameObject, 5);
         }
     }
 }

@@ -224,6 +224,11 @@ public class HumanEnemyController : MonoBehaviour
     }
     void GrenadeThrow()
     {
+        // A soldier killed while winding up throws nothing.
+        if (dead)
+        {
+            return;
+        }
         GameObject g = Instantiate(grenade, grenadeTransform.position, grenadeTransform.rotation);
         // Example: distance 40 with distMultiple 0.03 gives 1.2; tank x velocity 5 with
         // velocityMultiple 0.1 adds 0.5; 1.7 is clamped to 1..2, so grenadeForce is scaled by 1.7.

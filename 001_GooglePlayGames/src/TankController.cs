@@ -169,14 +169,16 @@ public class TankController : MonoBehaviour {
 
 
 
-        // Fresh track materials are only made for gun type 0, so the offset written every physics
-        // step works on copies in that case only.
+        // The track gets fresh copies of caterpillarMat only for gun type 0; otherwise the offset
+        // written every physics step works on the renderer's own copies of its materials.
         if (prefsGunTypeInt == 0)
         {
             for (int i = 0; i < caterpillarMat.Length; i++)
             {
-                caterpillar.materials[i] = new Material(caterpillarMat[i]);
-                caterpillar.materials[i].SetTextureOffset("_MainTex", new Vector2(0, 0));
+                Material[] materials = caterpillar.materials;
+                materials[i] = new Material(caterpillarMat[i]);
+                materials[i].SetTextureOffset("_MainTex", new Vector2(0, 0));
+                caterpillar.materials = materials;
             }
         }
 

@@ -22,10 +22,10 @@ public class TogglePrefs : MonoBehaviour {
             {
                 toggle.isOn = false;
             }
-        }
 
-        // Writes the value straight back so the key holds a clean 0 or 1 even when it was unset.
-        ChangePrefs();
+            // Writes the value straight back so the key holds a clean 0 or 1 even when it was unset.
+            ChangePrefs();
+        }
     }
 
     public void ChangePrefs()

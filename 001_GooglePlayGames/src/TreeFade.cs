@@ -34,7 +34,9 @@ public class TreeFade : MonoBehaviour {
                 if (!check)
                 {
                     check = true;
-                    r.materials[materialIndex] = new Material(defaultMaterial);
+                    Material[] materials = r.materials;
+                    materials[materialIndex] = new Material(defaultMaterial);
+                    r.materials = materials;
                 }
 
                 t += Time.deltaTime * fadeSpeed;
@@ -55,7 +57,9 @@ public class TreeFade : MonoBehaviour {
 
                 if (t == 0)
                 {
-                    r.materials[materialIndex] = defaultMaterial;
+                    Material[] materials = r.materials;
+                    materials[materialIndex] = defaultMaterial;
+                    r.materials = materials;
                 }
 
                 r.materials[materialIndex].SetFloat("_Blend", t);

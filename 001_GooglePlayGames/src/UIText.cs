@@ -17,11 +17,9 @@ public class UIText : MonoBehaviour {
 	
 	void Update () {
 		if (!inverse) {
-			// This uses the fixed step inside Update, so the fade speed depends on the frame rate,
-			// not on elapsed time.
-			t += Time.fixedDeltaTime * speed;
+			t += Time.deltaTime * speed;
 		} else {
-			t -= Time.fixedDeltaTime * speed;
+			t -= Time.deltaTime * speed;
 		}
 		t = Mathf.Clamp (t, -1f, 1f);
 		text.color = colorGradient.Evaluate (t);

@@ -38,7 +38,8 @@ namespace UnityEngine
         [NonSerialized] Material[] own;
 
         // A new array of this renderer's own copies of its materials, made on first use: writing an
-        // element of the array changes nothing, changing a material in it does.
+        // element of the array changes nothing, changing a material in it does; setting the array
+        // gives the renderer those materials.
         public Material[] materials
         {
             get
@@ -47,6 +48,7 @@ namespace UnityEngine
                     own = Array.ConvertAll(sharedMaterials, m => new Material(m));
                 return (Material[])own.Clone();
             }
+            set { own = (Material[])value.Clone(); }
         }
     }
 
